@@ -7,4 +7,8 @@ namespace SolteBex.TcpIp
     /// Handler signature for notifications that a connection status has changed.
     /// </summary>
     public delegate void ConnectStatusChangedEventHandler(object sender, ConnectStatusChangedEventArgs eventArgs);
+
+    public class ConnectStatusChangedEventArgs : System.EventArgs
+    {
+    }
 }

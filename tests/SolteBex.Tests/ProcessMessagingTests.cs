@@ -1,0 +1,15 @@
+using SolteBex.Main;
+using Xunit;
+
+namespace SolteBex.Tests
+{
+    public class ProcessMessagingTests
+    {
+        [Fact]
+        public void MyDataSetComesBackFromGet()
+        {
+            Assert.True(ProcessMessaging.SetShareMem(new MyData(4242)));
+            Assert.Equal(4242, ProcessMessaging.GetShareMem().nValue);
+        }
+    }
+}
