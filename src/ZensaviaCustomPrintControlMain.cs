@@ -134,19 +134,19 @@ namespace SolteBex
         /// <param name="mode">打印模式</param>
         public override void OnJobEnd(JobListForm jobListForm, PrintMode5P mode)
         {
-            // This guard keeps RemoveAt(0) from throwing on an empty list.
-            if (jobListForm.m_lPrintJobList.Count > 0)
+            // This guard keeps RemoveAt(0) from throwing on an empty list. HorzDetail prints the
+            // default job, not a queued one, so its run leaves the queue as it is.
+            if (jobListForm.m_lPrintJobList.Count > 0 && PrintMode5P.HorzDetail != mode)
             {
                 // The first entry is dropped before continuing, so PrintMultiJob starts from the
                 // next one.
                 jobListForm.m_lPrintJobList.RemoveAt(0);
                 switch (mode)
                 {
-                    case PrintMode5P.HorzDetail:
+                    case PrintMode5P.HorzFast:
                     case PrintMode5P.Vert:
                         jobListForm.PrintMultiJob();
                         break;
-                    // HorzFast still has its first entry removed, but no next job is started here.
                     default:
                         break;
                 }

@@ -178,6 +178,7 @@ namespace SolteBex.TcpIp
                 }
                 else
                 {
+                    stream.Close();
                     return; //Terminate OnReadComplete() by returning
                 }
 
@@ -197,6 +198,7 @@ namespace SolteBex.TcpIp
                     LogWriter.WriteTcpIPLog("OnReadComplete Error" + e.Message, true);
                 }
 
+                stream.Close();
             }
         }
 
@@ -278,12 +280,16 @@ namespace SolteBex.TcpIp
                                     {
                                         bBky = strs[1].Trim() == "2" ? true : false;
                                     }
-                                }
-                                catch { }
-                            }
 
-                            sResult = "FENRORA:14,TAIL";
-                            m_iPrinterChange.PrintJob(bBky);
+                                    sResult = "FENRORA:14,TAIL";
+                                    m_iPrinterChange.PrintJob(bBky);
+                                }
+                                catch (Exception e)
+                                {
+                                    sResult = "FENRORA:14,Error,TAIL";
+                                    LogWriter.WriteTcpIPLog("ProcessData:" + info + " Error," + e.Message, true);
+                                }
+                            }
                         }
                         else
                         {

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using FENRORAPrinterM;
@@ -14,6 +15,7 @@ namespace SolteBex.Tests
 
         public JobListFormTests()
         {
+            File.WriteAllText("default.prt", "job");
             m_Form.Show();
             CoreInterface.PrintedJobs.Clear();
         }
@@ -46,9 +48,9 @@ namespace SolteBex.Tests
         [Theory]
         [InlineData(PrintMode5P.Vert, "a,b,c", new[] { 1 }, "b,b,c", "")]
         [InlineData(PrintMode5P.Vert, "a,b,c", new[] { 0, 1 }, "a,b,c", "")]
-        [InlineData(PrintMode5P.HorzFast, "", new int[0], "", "")]
-        [InlineData(PrintMode5P.HorzFast, "a,b,c", new int[0], "a", "b,c")]
-        [InlineData(PrintMode5P.HorzDetail, "a,b,c", new[] { 1 }, "", "a,b,c")]
+        [InlineData(PrintMode5P.HorzFast, "", new int[0], "default.prt", "")]
+        [InlineData(PrintMode5P.HorzFast, "a,b,c", new int[0], "a,b,c", "")]
+        [InlineData(PrintMode5P.HorzDetail, "a,b,c", new[] { 1 }, "default.prt", "a,b,c")]
         public void PrintPrintsWhatTheHooksDecide(PrintMode5P mode, string sQueue, int[] selected, string sPrinted, string sLeft)
         {
             PressPrint(mode, FeedingMode.LessX, sQueue, selected);
@@ -66,7 +68,7 @@ namespace SolteBex.Tests
             PressPrint(PrintMode5P.HorzFast, feedMode, "a,b");
 
             Assert.Equal(nYAction, EpsonLCD.YActionInfo);
-            Assert.Equal(("a", false, bStay), CoreInterface.PrintedJobs.Single());
+            Assert.Equal(new[] { ("a", false, bStay), ("b", false, bStay) }, CoreInterface.PrintedJobs);
         }
     }
 }

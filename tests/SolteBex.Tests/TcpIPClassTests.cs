@@ -80,7 +80,7 @@ namespace SolteBex.Tests
         }
 
         [Fact]
-        public void NotReadyBoardAnswersSoAndPrintsNothing()
+        public void NotReadyBoardOrBadXPositionAnswersSoAndPrintsNothing()
         {
             Send("FENRORA:11," + m_sJob + ",TAIL");
             Environment.SetEnvironmentVariable("PRINTER_STATUS", "RETURN_NCU_NOT_READY");
@@ -93,6 +93,7 @@ namespace SolteBex.Tests
             {
                 Environment.SetEnvironmentVariable("PRINTER_STATUS", null);
             }
+            Assert.Equal("FENRORA:14,Error,TAIL", Send("FENRORA:13,abc,2,TAIL"));
             Assert.Empty(CoreInterface.PrintedJobs);
             Assert.Single(m_Form.m_lPrintJobList);
         }
