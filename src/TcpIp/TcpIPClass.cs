@@ -38,7 +38,7 @@ namespace SolteBex.TcpIp
             m_iPrinterChange = ic;
         }
 
-        public bool Conncect()
+        public bool Connect()
         {
             bool bOk = false;
 
