@@ -19,8 +19,7 @@ namespace SolteBex.Main
             try
             {
                 Data.Read(ref stringByte, 0, stringByte.Length);
-                MyData Receiver = (MyData)PubFunc.BytesToStruct(stringByte, typeof(MyData));
-                return Receiver;
+                return (MyData)PubFunc.BytesToStruct(stringByte, typeof(MyData));
             }
             catch (Exception)
             {

@@ -206,8 +206,7 @@ namespace SolteBex.TcpIp
         {
             CmdInfo cInfo = GetCmdInfo(info);
             string sResult = "";
-            string sCmdData = cInfo.CmdData;
-            string[] strs = sCmdData.Split(',');
+            string[] strs = cInfo.CmdData.Split(',');
 
             switch (cInfo.CmdNumber)
             {
@@ -264,7 +263,7 @@ namespace SolteBex.TcpIp
                                     float xPos = Convert.ToSingle(strs[0].Trim());
                                     fXPos = UIPreference.ToInchLength(UILengthUnit.MM, xPos);
                                     m_iPrinterChange.GetAllParam().PrinterSetting.sFrequencySetting.fXOrigin = fXPos;//设置文字起点
-                                    if (SPrinterProperty.EPSONLCD_DEFINED == true)
+                                    if (SPrinterProperty.EPSONLCD_DEFINED)
                                     {
                                         //设置纸张截距时，需要相应设置纸张宽度
                                         float ew = m_iPrinterChange.GetAllParam().EpsonAllParam.sUSB_RPT_Media_Info.MediaOrigin + m_iPrinterChange.GetAllParam().EpsonAllParam.sUSB_RPT_Media_Info.MediaWidth;
@@ -278,7 +277,7 @@ namespace SolteBex.TcpIp
 
                                     if (strs.Length > 1)
                                     {
-                                        bBky = strs[1].Trim() == "2" ? true : false;
+                                        bBky = strs[1].Trim() == "2";
                                     }
 
                                     sResult = "FENRORA:14,TAIL";
