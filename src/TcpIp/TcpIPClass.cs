@@ -266,10 +266,10 @@ namespace SolteBex.TcpIp
                                     if (SPrinterProperty.EPSONLCD_DEFINED)
                                     {
                                         //设置纸张截距时，需要相应设置纸张宽度
-                                        float ew = m_iPrinterChange.GetAllParam().EpsonAllParam.sUSB_RPT_Media_Info.MediaOrigin + m_iPrinterChange.GetAllParam().EpsonAllParam.sUSB_RPT_Media_Info.MediaWidth;
+                                        float fMediaEnd = m_iPrinterChange.GetAllParam().EpsonAllParam.sUSB_RPT_Media_Info.MediaOrigin + m_iPrinterChange.GetAllParam().EpsonAllParam.sUSB_RPT_Media_Info.MediaWidth;
                                         m_iPrinterChange.GetAllParam().EpsonAllParam.sUSB_RPT_Media_Info.MediaOrigin = m_iPrinterChange.GetAllParam().EpsonAllParam.sUSB_RPT_MainUI_Param.PrintOrigin = m_iPrinterChange.GetAllParam().PrinterSetting.sFrequencySetting.fXOrigin;
                                         m_iPrinterChange.GetAllParam().PrinterSetting.sBaseSetting.fLeftMargin = m_iPrinterChange.GetAllParam().PrinterSetting.sFrequencySetting.fXOrigin;
-                                        m_iPrinterChange.GetAllParam().EpsonAllParam.sUSB_RPT_Media_Info.MediaWidth = m_iPrinterChange.GetAllParam().PrinterSetting.sBaseSetting.fPaperWidth = ew - m_iPrinterChange.GetAllParam().PrinterSetting.sBaseSetting.fLeftMargin;
+                                        m_iPrinterChange.GetAllParam().EpsonAllParam.sUSB_RPT_Media_Info.MediaWidth = m_iPrinterChange.GetAllParam().PrinterSetting.sBaseSetting.fPaperWidth = fMediaEnd - m_iPrinterChange.GetAllParam().PrinterSetting.sBaseSetting.fLeftMargin;
                                     }
 
                                     CoreInterface.SetPrinterSetting_New(ref m_iPrinterChange.GetAllParam().PrinterSetting);
